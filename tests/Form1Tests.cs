@@ -63,9 +63,32 @@ public class Form1Tests : IDisposable
 
 		Assert.NotEqual(sFirst, ImagePath());
 		Assert.NotSame(clFirstImage, Control<PictureBox>("pictureBox1").Image);
+		Assert.Throws<ArgumentException>(() => clFirstImage.Width);
 		Assert.Equal("Custom", Control<TextBox>("textBoxPassword").Text);
 		using (Bitmap clImage = new Bitmap(ImagePath()))
 			Assert.Equal(Color.FromArgb(10, 20, 250).ToArgb(), clImage.GetPixel(0, 0).ToArgb());
+	}
+
+	[Fact]
+	public void GenerateCustomIntoAMissingDirectoryShowsTheErrorAndKeepsTheImage()
+	{
+		string sFirst = ImagePath();
+		Image clFirstImage = Control<PictureBox>("pictureBox1").Image;
+		int nDialogs = 0;
+		Timer clTimer = new Timer { Interval = 200 };
+		clTimer.Tick += delegate
+		{
+			foreach (Form clDialog in Application.OpenForms)
+				if (clDialog != m_clForm) { nDialogs++; clDialog.Close(); break; }
+		};
+		clTimer.Start();
+		Control<TextBox>("textBoxDirectory").Text = Path.Combine(m_sDirectory, "missing");
+		Control<Button>("buttonCustom").PerformClick();
+		clTimer.Dispose();
+
+		Assert.Equal(1, nDialogs);
+		Assert.Equal(sFirst, ImagePath());
+		Assert.Same(clFirstImage, Control<PictureBox>("pictureBox1").Image);
 	}
 
 	[Fact]

@@ -371,8 +371,15 @@ namespace CSImagePass
 			oImagePswd.PasswordLength = (int)numericPswdLength.Value;
 			// Generate the image, store the filename in the image tag
 			string Filename = oImagePswd.Generate();
-			// Display the image onscreen
+			if (Filename == "")	// no image was made, e.g. the directory does not exist
+			{
+				MessageBox.Show(oImagePswd.LastError);
+				return;
+			}
+			// Display the image onscreen and release the one it replaces
+			System.Drawing.Image OldImage = pictureBox1.Image;
 			pictureBox1.Image = System.Drawing.Image.FromFile(Filename);
+			if (OldImage != null) OldImage.Dispose();
 			ImageName.Text = Filename;	
 			// Shows the password that was actually drawn, which differs from the typed one when a
 			// random password is used.
