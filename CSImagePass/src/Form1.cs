@@ -230,7 +230,7 @@ namespace CSImagePass
 			this.buttonAddFont.Size = new System.Drawing.Size(72, 23);
 			this.buttonAddFont.TabIndex = 11;
 			this.buttonAddFont.Text = "Add Font...";
-			this.buttonAddFont.Click += new System.EventHandler(this.buttonAddFont_Click_1);
+			this.buttonAddFont.Click += new System.EventHandler(this.buttonAddFont_Click);
 			// 
 			// textBoxFontsList
 			// 
@@ -395,7 +395,7 @@ namespace CSImagePass
 			buttonCustom_Click(sender,e);
 		}
 
-		private void buttonAddFont_Click_1(object sender, System.EventArgs e)
+		private void buttonAddFont_Click(object sender, System.EventArgs e)
 		{
 			if (fontDialog1.ShowDialog() == DialogResult.OK)	// if user selects OK
 			{
